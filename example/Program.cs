@@ -30,6 +30,13 @@ Creature NewCreature(string kind) => kind switch
 	_ => null,
 };
 
+Oracle NewOracle()
+{
+	var oracle = new Oracle();
+	new Room { game = game }.AddObject(oracle);
+	return oracle;
+}
+
 void Throw(Weapon weapon)
 {
 	room.AddObject(weapon);
@@ -44,9 +51,6 @@ string line;
 while ((line = Console.ReadLine()) != null)
 {
 	var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-	var chamber = new Room { game = game };
-	var oracle = new Oracle();
-	chamber.AddObject(oracle);
 	switch (words.FirstOrDefault())
 	{
 		case "jump":
@@ -75,15 +79,16 @@ while ((line = Console.ReadLine()) != null)
 			Console.WriteLine($"spear {spear.mode}");
 			break;
 		case "moon" when int.TryParse(words.ElementAtOrDefault(1), out int neurons):
-			var moon = new SLOracleBehaviorHasMark { oracle = oracle, State = { neuronsLeft = neurons } };
+			var moon = new SLOracleBehaviorHasMark { oracle = NewOracle(), State = { neuronsLeft = neurons } };
 			Print(new SLOracleBehaviorHasMark.MoonConversation(Conversation.ID.MoonFirstPostMarkConversation, moon));
 			break;
 		case "pebbles":
+			var oracle = NewOracle();
 			game.GetStorySession.saveState.miscWorldSaveData.memoryArraysFrolicked = words.Contains("frolicked");
 			if (words.Contains("pup"))
-				chamber.AddObject(new Player(MoreSlugcatsEnums.SlugcatStatsName.Slugpup));
+				oracle.room.AddObject(new Player(MoreSlugcatsEnums.SlugcatStatsName.Slugpup));
 			if (words.Contains("stray"))
-				chamber.AddObject(NewCreature("Lizard"));
+				oracle.room.AddObject(NewCreature("Lizard"));
 			var pebbles = new SSOracleBehavior { oracle = oracle, playerEnteredWithMark = words.Contains("mark") };
 			Print(new SSOracleBehavior.PebblesConversation(pebbles, Conversation.ID.Pebbles_White));
 			break;
