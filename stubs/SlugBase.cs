@@ -14,16 +14,20 @@ namespace SlugBase.Features
 		public static GameFeature<bool> GameBool(string id) => new(id);
 	}
 
+	static class Characters
+	{
+		// Read once for every feature, whatever its value type.
+		public static readonly JsonElement[] All = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "slugbase"), "*.json")
+			.Select(file => JsonDocument.Parse(File.ReadAllText(file)).RootElement).ToArray();
+	}
+
 	public abstract class Feature<T>(string id)
 	{
-		static readonly JsonElement[] characters = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "slugbase"), "*.json")
-			.Select(file => JsonDocument.Parse(File.ReadAllText(file)).RootElement).ToArray();
-
 		// The character whose "id" is that name gives its "features" entry under this feature's id.
 		protected bool TryGet(SlugcatStats.Name name, out T value)
 		{
 			value = default;
-			foreach (var character in characters.Where(character => character.GetProperty("id").GetString() == name?.value))
+			foreach (var character in Characters.All.Where(character => character.GetProperty("id").GetString() == name?.value))
 			{
 				if (character.GetProperty("features").TryGetProperty(id, out var entry))
 				{
