@@ -122,7 +122,7 @@ public class MaulCatTests
 	[Theory]
 	[InlineData(true, false, false, false, 23, "Speaking of, on your way out please use the access shaft.")]
 	[InlineData(false, false, false, false, 22, "Speaking of, on your way out please use the access shaft.")]
-	[InlineData(false, true, false, false, 45, "Speaking of, on your way out please use the access shaft.")]
+	[InlineData(false, true, false, false, 23, "Speaking of, on your way out please use the access shaft.")]
 	[InlineData(false, false, true, false, 23, "... I don't offer multiple marks, so make sure to take your kids with you.")]
 	[InlineData(false, false, false, true, 23, "... Make sure to not forget this thing with you. Hmmm, actually, it might prove as a good subject for... nevermind. Do as you will.")]
 	public void PebblesSpeaksToMaulCat(bool mark, bool frolicked, bool pup, bool stray, int count, string last)
@@ -135,7 +135,7 @@ public class MaulCatTests
 			oracle.room.AddObject(new Lizard(new AbstractCreature(), new World { game = oracle.room.game }));
 		var pebbles = new SSOracleBehavior { oracle = oracle, playerEnteredWithMark = mark };
 		var lines = Lines(new SSOracleBehavior.PebblesConversation(pebbles, Conversation.ID.Pebbles_White));
-		Assert.Equal(mark ? "You already have my mark of communication, and my directions. I have nothing else to offer you." : "... Finally.", lines[0]);
+		Assert.Equal(frolicked ? "..." : mark ? "You already have my mark of communication, and my directions. I have nothing else to offer you." : "... Finally.", lines[0]);
 		Assert.Equal(count, lines.Count);
 		Assert.Equal(last, lines[^1]);
 	}

@@ -266,6 +266,7 @@ class Plugin : BaseUnityPlugin
 					
 					if (self.owner.oracle.room.game.IsStorySession && self.owner.oracle.room.game.GetStorySession.saveState.miscWorldSaveData.memoryArraysFrolicked)
 					{
+						self.events = new System.Collections.Generic.List<Conversation.DialogueEvent>();
 						self.events.Add(new Conversation.TextEvent(self, 0, "...", 0));
 						self.events.Add(new Conversation.TextEvent(self, 0, "This is reaching you, isn't it?", 0));
 						self.events.Add(new Conversation.TextEvent(self, 0, "Another beast on the floor of my chamber, one much duller than the last.", 0));
