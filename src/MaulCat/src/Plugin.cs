@@ -66,23 +66,23 @@ class Plugin : BaseUnityPlugin
 	private void Player_Die(On.Player.orig_Die orig, Player self)
 	{
 
-		bool mayCringe = self.dead;
+		bool wasDead = self.dead;
 
 		orig.Invoke(self);
 
-		if (!mayCringe && self.dead && ExplodeOnDeath.TryGet(self, out var explode) && explode)
+		if (!wasDead && self.dead && ExplodeOnDeath.TryGet(self, out var explode) && explode)
 		{
 			Room room = self.room;
-			Vector2 bowner = self.mainBodyChunk.pos;
+			Vector2 pos = self.mainBodyChunk.pos;
 			Color color = self.ShortCutColor();
-			room.AddObject(new Explosion(room, self, bowner, 7, 250f, 6.2f, 2f, 280f, 0.25f, self, 0.7f, 160f, 1f));
-			room.AddObject(new Explosion.ExplosionLight(bowner, 280f, 1f, 7, color));
-			room.AddObject(new Explosion.ExplosionLight(bowner, 230f, 1f, 3, new Color(1f, 1f, 1f)));
-			room.AddObject(new ExplosionSpikes(room, bowner, 14, 30f, 9f, 7f, 170f, color));
-			room.AddObject(new ShockWave(bowner, 330f, 0.045f, 5, false));
-			room.ScreenMovement(new Vector2?(bowner), default, 1.3f);
-			room.PlaySound(SoundID.Bomb_Explode, bowner);
-			room.InGameNoise(new Noise.InGameNoise(bowner, 9000f, self, 1f));
+			room.AddObject(new Explosion(room, self, pos, 7, 250f, 6.2f, 2f, 280f, 0.25f, self, 0.7f, 160f, 1f));
+			room.AddObject(new Explosion.ExplosionLight(pos, 280f, 1f, 7, color));
+			room.AddObject(new Explosion.ExplosionLight(pos, 230f, 1f, 3, new Color(1f, 1f, 1f)));
+			room.AddObject(new ExplosionSpikes(room, pos, 14, 30f, 9f, 7f, 170f, color));
+			room.AddObject(new ShockWave(pos, 330f, 0.045f, 5, false));
+			room.ScreenMovement(new Vector2?(pos), default, 1.3f);
+			room.PlaySound(SoundID.Bomb_Explode, pos);
+			room.InGameNoise(new Noise.InGameNoise(pos, 9000f, self, 1f));
 		}
 	}
 
@@ -165,8 +165,8 @@ class Plugin : BaseUnityPlugin
 
 		public static void Hooks()
 		{
-			On.GhostConversation.AddEvents += GhostOVerride;
-			On.SSOracleBehavior.PebblesConversation.AddEvents += pebblesOverride;
+			On.GhostConversation.AddEvents += GhostOverride;
+			On.SSOracleBehavior.PebblesConversation.AddEvents += PebblesOverride;
 			On.SLOracleBehaviorHasMark.MoonConversation.AddEvents += MoonOverride;
 		}
 		private static void MoonOverride(On.SLOracleBehaviorHasMark.MoonConversation.orig_AddEvents orig, 
@@ -174,7 +174,7 @@ class Plugin : BaseUnityPlugin
 		{
 			orig.Invoke(self);
 
-			if (CustomConversations.TryGet(self.myBehavior.oracle.room.game, out var customIt) && customIt)
+			if (CustomConversations.TryGet(self.myBehavior.oracle.room.game, out var useCustom) && useCustom)
 
 				if (self.id == Conversation.ID.MoonFirstPostMarkConversation)
 				{
@@ -225,12 +225,12 @@ class Plugin : BaseUnityPlugin
 
 		}
 
-		private static void pebblesOverride(On.SSOracleBehavior.PebblesConversation.orig_AddEvents orig, 
+		private static void PebblesOverride(On.SSOracleBehavior.PebblesConversation.orig_AddEvents orig, 
 									SSOracleBehavior.PebblesConversation self)
 		{
 			orig.Invoke(self);
 
-			if (CustomConversations.TryGet(self.owner.oracle.room.game, out var customIt) && customIt)
+			if (CustomConversations.TryGet(self.owner.oracle.room.game, out var useCustom) && useCustom)
 
 				if (self.id == Conversation.ID.Pebbles_White)
 				{
@@ -301,11 +301,11 @@ class Plugin : BaseUnityPlugin
 				}
 		}
 
-		private static void GhostOVerride(On.GhostConversation.orig_AddEvents orig, GhostConversation self)
+		private static void GhostOverride(On.GhostConversation.orig_AddEvents orig, GhostConversation self)
 		{
 			orig.Invoke(self);
 
-			if (CustomConversations.TryGet(self.ghost.room.game, out var customIt) && customIt)
+			if (CustomConversations.TryGet(self.ghost.room.game, out var useCustom) && useCustom)
 			{
 				if (self.id == Conversation.ID.Ghost_CC)
 				{
