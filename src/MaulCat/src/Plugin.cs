@@ -80,7 +80,7 @@ class Plugin : BaseUnityPlugin
 			room.AddObject(new Explosion.ExplosionLight(pos, 230f, 1f, 3, new Color(1f, 1f, 1f)));
 			room.AddObject(new ExplosionSpikes(room, pos, 14, 30f, 9f, 7f, 170f, color));
 			room.AddObject(new ShockWave(pos, 330f, 0.045f, 5, false));
-			room.ScreenMovement(new Vector2?(pos), default, 1.3f);
+			room.ScreenMovement(pos, default, 1.3f);
 			room.PlaySound(SoundID.Bomb_Explode, pos);
 			room.InGameNoise(new Noise.InGameNoise(pos, 9000f, self, 1f));
 		}
@@ -112,11 +112,11 @@ class Plugin : BaseUnityPlugin
                 {
 					damage = 70f;
                 }
-                if (result.obj as Creature is Vulture || result.obj is DaddyLongLegs)
+                if (result.obj is Vulture || result.obj is DaddyLongLegs)
                 {
 					damage = 90f;
                 }
-					(result.obj as Creature).Violence(self.firstChunk, new Vector2?(self.firstChunk.vel * self.firstChunk.mass), result.chunk, result.onAppendagePos, Creature.DamageType.Blunt, 0.1f, damage);
+					(result.obj as Creature).Violence(self.firstChunk, self.firstChunk.vel * self.firstChunk.mass, result.chunk, result.onAppendagePos, Creature.DamageType.Blunt, 0.1f, damage);
 
 			}
 			else if (result.onAppendagePos != null)
@@ -378,6 +378,4 @@ class Plugin : BaseUnityPlugin
 			}
 		}
 	}
-
-	public Plugin() { }
 }
