@@ -1,4 +1,4 @@
-// The start: loads MaulCat as BepInEx would, then plays the game's part, one typed command a line.
+// The example host: loads MaulCat as BepInEx would, then plays the game's part, one typed command a line.
 using System;
 using System.Linq;
 using System.Reflection;
